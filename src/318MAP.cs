@@ -478,15 +478,15 @@ namespace DQ4_MAP {
 		}
 
 		/// <summary>
-		/// Width and height come from the distance to the start point sx/sy, but left/top are set
-		/// to the end point itself. With sx=10 and right=4 the width is 6 and left is 4; with sx=4
-		/// and right=10 the width is also 6, but left becomes 10.
+		/// Width and height come from the distance to the start point sx/sy, and left/top are the
+		/// smaller corner of the two. With sx=10 and right=4, or sx=4 and right=10, the width is 6
+		/// and left is 4.
 		/// </summary>
 		public void SetEnd(int right, int bottom) {
 			width = Math.Abs(right - sx);
 			height = Math.Abs(bottom - sy);
-			left = right;
-			top = bottom;
+			left = Math.Min(right, sx);
+			top = Math.Min(bottom, sy);
 		}
 
 		public void SetPrePoint() {

@@ -424,7 +424,10 @@ namespace DQ4_MAP
 			{
 				if(comob.GetMission()==0){
 					int ad1 = comob.GetObjectKind(), ad2 = comob.GetObjectID(), diff = comob.GetDistFloor();
-
+					GroundObjectSequence seq = seq_seq_Obj[comboBox1.SelectedIndex][ad1];
+					int[] param = seq.GetAllParam(dqrom, ad2);
+					seq.DelRecordFromFloor(dqrom, nowground, ad2);
+					seq.SetAllParam(param, dqrom, seq.AddRecordToFloor(dqrom, diff));
 				}else{
 					int ad1 = comob.GetStartAddress();
 					int ad2 = comob.GetInsertFloor();
