@@ -9,13 +9,13 @@ using System.IO;
 using DQ4_MAP;
 
 namespace SampleRom {
-    class Program {
+    public class Program {
         const int ROMSIZE = 0x100000;
         const int EVENT = 0x48000, LOCATION = 0x48800, SUBROUTINE = 0xA0000;
         static byte[] rom;
         static int next;        //次に表を置く場所
 
-        static void Main(string[] args) {
+        public static void Main(string[] args) {
             string dir = (args.Length > 0) ? args[0] : ".";
             Directory.CreateDirectory(dir);
             string[] names = { "dq4.sfc", "dq6.sfc", "dq3.sfc" };
