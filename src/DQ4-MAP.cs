@@ -26,7 +26,7 @@ namespace DQ4_MAP
 			int c = objectNumbering[listGrObj.SelectedIndex].Kind;
 
 
-				paste_Obj = new PasteGroundObject(seq_seq_Obj[comboBox1.SelectedIndex][c].GetAllParam(dqrom,Addr),comboBox1.SelectedIndex,comObj.SelectedIndex);			
+				paste_Obj = new PasteGroundObject(seq_seq_Obj[comboBox1.SelectedIndex][c].GetAllParam(dqrom,Addr),comboBox1.SelectedIndex,c);			
 				seq_seq_Obj[comboBox1.SelectedIndex][c].DelRecordFromFloor(dqrom, nowground,Addr);
 
 				tSPage.Text = string.Format("{0, 0:X3}", nowground);

@@ -27,19 +27,19 @@ namespace DQ4_MAP {
             radioMove.Checked = true;
             Button buttonOK = new Button();
             buttonOK.DialogResult = DialogResult.OK;
-            buttonOK.Location = new Point(92, 200);
+            buttonOK.Location = new Point(112, 200);
             buttonOK.Size = new Size(75, 23);
             buttonOK.Text = "OK";
             Button buttonCancel = new Button();
             buttonCancel.DialogResult = DialogResult.Cancel;
-            buttonCancel.Location = new Point(173, 200);
+            buttonCancel.Location = new Point(193, 200);
             buttonCancel.Size = new Size(75, 23);
             buttonCancel.Text = "キャンセル";
             this.Controls.Add(buttonOK);
             this.Controls.Add(buttonCancel);
             this.AcceptButton = buttonOK;
             this.CancelButton = buttonCancel;
-            this.ClientSize = new Size(256, 232);
+            this.ClientSize = new Size(276, 232);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -51,7 +51,7 @@ namespace DQ4_MAP {
         private RadioButton AddRadio(string text, int top) {
             RadioButton radio = new RadioButton();
             radio.Location = new Point(8, top);
-            radio.Size = new Size(240, 20);
+            radio.Size = new Size(260, 20);
             radio.Text = text;
             this.Controls.Add(radio);
             return radio;
@@ -60,10 +60,10 @@ namespace DQ4_MAP {
         private TextBox AddHexBox(string text, int top) {
             Label label = new Label();
             label.Location = new Point(24, top + 3);
-            label.Size = new Size(120, 20);
+            label.Size = new Size(140, 20);
             label.Text = text;
             TextBox box = new TextBox();
-            box.Location = new Point(148, top);
+            box.Location = new Point(168, top);
             box.Size = new Size(100, 20);
             box.Text = "0";
             this.Controls.Add(label);
