@@ -93,6 +93,11 @@ namespace DQ4_MAP.Tests {
 
         public static Form Answer(DialogResult result, Action call) { return Answer(f => f.DialogResult = result, call); }
 
+        //The message a (Mono) message box shows.
+        public static string MessageText(Form box) {
+            return (string)box.GetType().GetField("msgbox_text", All).GetValue(box);
+        }
+
         //The text boxes of a dialog in the order they stand.
         public static TextBox[] Boxes(Form form) {
             return form.Controls.OfType<TextBox>().OrderBy(b => b.Top).ToArray();
