@@ -96,10 +96,18 @@ namespace DQ4_MAP.Tests {
         }
 
         [Fact]
-        public void AddOnShownAsNoneGetsARecord() {
+        public void AddOnEntryIsEditedAndOneShownAsNoneGetsARecord() {
             Form1 form = OpenGround(1);
-            form.Press("tS2Plus");
             ListBox addOns = form.Get<ListBox>("listGrAdd");
+            addOns.SelectedIndex = 1;
+            Ui.Answer(f => {
+                Ui.Boxes(f)[0].Text = "ABCDEF";
+                PressOK(f);
+            }, () => form.Call("listGrAdd_Click", null, EventArgs.Empty));
+            Assert.Equal(0xABCDEF, form.Get<GroundObjectSequence>("sequence_Exec_Out").GetParam(form.Bytes(), 0, 0));
+            Assert.Equal("アウト時処理:000:ABCDEF", addOns.GetItemText(addOns.Items[1]));
+
+            form.Press("tS2Plus");
             Assert.EndsWith("なし", addOns.GetItemText(addOns.Items[0]));
             addOns.SelectedIndex = 0;
             Ui.Answer(f => {
