@@ -35,7 +35,7 @@ namespace DQ4_MAP
 				new string[] { "上", "右", "下", "左" },"外部隠す","外部隠す"), -1, -1, -1, -1);
 			//BG3存在の設定
 			sequence_Exist_BG3 = new GroundObjectSequence(new ParamSequence(true, dqrom, 
-				3, REF1_EXIST_BG3, 0x9c55, 1, new int[] { 0, 0, 1, 2,3, 4 }, 
+				6, REF1_EXIST_BG3, 0x9c55, 1, new int[] { 0, 0, 1, 2,3, 4 }, 
 				new int[] { 3, 2044, 4088, 16368, 192, 1023 },
 				new string[] { "?", "X","Y", "アドレス", "?","色" },"BG3存在","BG3存在"), -1, -1, -1, -1);
 			//フィールドになるの設定

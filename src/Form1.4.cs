@@ -71,7 +71,7 @@ namespace DQ4_MAP
 			this.sequence_Exist_BG3 = new GroundObjectSequence(
 				new ParamSequence(
 					true,
-					dqrom, 3, REF1_EXIST_BG3, 40021, 1,
+					dqrom, 6, REF1_EXIST_BG3, 40021, 1,
 					new int[]{2},
 					new int[]{16368},
 					new string[]{"アドレス"}, "BG3存在", "BG3存在"),
@@ -457,14 +457,12 @@ namespace DQ4_MAP
 					"縦線型移動", "┃"),
 				-1, 2, 3, 6);
 
-			// The mask array has one more entry than the offset array in this table, so only pairs
-			// at the same index line up.
 			this.sequence_Move2 = new GroundObjectSequence(
 				new ParamSequence(
 					false,
 					dqrom, 7, REF1ENTMOVE2, REF1MOVE2DATA, numMove2Data,
 					new int[]{0, 5, 0, 1, 2, 3, 5, 6},
-					new int[]{15, 3, 8176, 16352, 32704, 65408, 2044, 16380, 64},
+					new int[]{15, 3, 8176, 16352, 32704, 65408, 16380, 64},
 					new string[] { "演出", "通行", "X", "Y", "右端", "下端", "移動先座標", "効果音" },
 					"長方形型移動", "■"),
 				-1, 2, 3, -1);
@@ -485,7 +483,7 @@ namespace DQ4_MAP
 					dqrom, 8, REF1ENTJUEL1, REF1JUEL1DATA, numJuel1Data,
 					new int[]{0, 2, 0, 1, 3, 4, 6, 6},
 					new int[]{31, 384, 16352, 32704, 126, 65535, 7, 65528},
-					new string[] { "収納物", "通行", "X", "Y", "?", "倍率", "金額", "フラグ下位", "フラグ上位" },
+					new string[] { "収納物", "通行", "X", "Y", "?", "金額", "フラグ下位", "フラグ上位" },
 					"ゴールド", "金"),
 				-1, 2, 3, -1);
 

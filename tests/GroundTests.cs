@@ -95,6 +95,44 @@ namespace DQ4_MAP.Tests {
             form.Close();
         }
 
+        [Theory]
+        [InlineData(0, "000003")]
+        [InlineData(1, "000001")]
+        public void BG3ExistsAddOnReadsTheFloorBG3RecordOfItsLocation(int game, string shown) {
+            string path = Ui.Rom(game);
+            byte[] rom = System.IO.File.ReadAllBytes(path);
+            rom[Standard.GetAddress1(rom, Form1.REF1_EXIST_BG3) + 2] = 1;   //location 1 has the second record
+            rom[Standard.GetAddress1(rom, 0x9C55) + 6] |= 3;                 //its first field ("?" of DQ4)
+            System.IO.File.WriteAllBytes(path, rom);
+            Form1 form = Ui.Open(game, path);
+            form.Press("tsmViewFloor");
+            form.Press("tS2Plus");
+            ListBox addOns = form.Get<ListBox>("listGrAdd");
+            Assert.Equal("BG3存在:001:" + shown, addOns.GetItemText(addOns.Items[6]));
+            form.Close();
+        }
+
+        [Fact]
+        public void DQ3GoldDialogNamesEachFieldAndRectangleMoveReadsItsOwnBits() {
+            Form1 form = OpenGround(2);
+            form.Get<ComboBox>("comboBox1").SelectedIndex = 2;
+            Objects(form).SelectedIndex = 1;
+            Form dialog = Ui.Answer(DialogResult.Cancel, () => form.Call("listGrObj_Click", null, EventArgs.Empty));
+            Assert.StartsWith("ゴールド", dialog.Text);
+            Assert.Equal(new[] { "収納物", "通行", "X", "Y", "?", "金額", "フラグ下位", "フラグ上位" },
+                         dialog.Controls.OfType<Label>().OrderBy(l => l.Top).Select(l => l.Text));
+
+            //移動先座標 in bits 2-13 of bytes 5-6, 効果音 in bit 6 of byte 6, then the next record
+            GroundObjectSequence move2 = form.Get<GroundObjectSequence>("sequence_Move2");
+            byte[] bytes = form.Bytes();
+            int at = move2.GetAddress(0);
+            Standard.BitSave(0x923, bytes, at + 5, 16380);
+            Standard.BitSave(1, bytes, at + 6, 64);
+            bytes[at + 7] = 0xFF;
+            Assert.Equal(new[] { 0x923, 1 }, new[] { move2.GetParam(bytes, 0, 6), move2.GetParam(bytes, 0, 7) });
+            form.Close();
+        }
+
         [Fact]
         public void AddOnEntryIsEditedAndOneShownAsNoneGetsARecord() {
             Form1 form = OpenGround(1);

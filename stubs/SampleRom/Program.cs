@@ -338,7 +338,7 @@ namespace SampleRom {
             new int[] { Form1.REF1_SPPED_FLOOR, Form1.REF1_SPPED_FLOOR_DATA, 8, 1 },
             new int[] { Form1.REF1_SIGHT_IN, Form1.REF1_SIGHT_IN_DATA, 4, 1 },
             new int[] { Form1.REF1_HIDE_OUTSIDE, Form1.REF1_HIDE_OUTSIDE_DATA, 8, 1 },
-            new int[] { Form1.REF1_EXIST_BG3, -1, 3, 1 },
+            new int[] { Form1.REF1_EXIST_BG3, -1, 6, 1 },
             new int[] { Form1.REF1_BECOME_FIELD, Form1.REF1_BECOME_FIELD_DATA, 8, 1 },
             new int[] { Form1.REF1_EXEC_BG, Form1.REF1_EXEC_BG_DATA, 3, 1 },
             new int[] { Form1.REF1_SPREAD_BORDER, Form1.REF1_SPREAD_BORDER_DATA, 2, 1 },
