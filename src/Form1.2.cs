@@ -203,8 +203,9 @@ namespace DQ4_MAP
         {
             if (fieldMap[layData[0].ID].GetChange())
             {
-                // The array is indexed by absolute x and y, matching the reads in WorldMapOpen.
-                fieldMap[layData[0].ID].changedata = new int[layData[0].Width, layData[0].Height];
+                // The array is indexed by absolute x and y, matching the reads in WorldMapOpen, so
+                // it runs up to Right and Bottom.
+                fieldMap[layData[0].ID].changedata = new int[layData[0].Right, layData[0].Bottom];
                 for (int i = fieldMap[layData[0].ID].Top; i < fieldMap[layData[0].ID].Bottom; i++)
                 {
                     for (int j = fieldMap[layData[0].ID].Left; j < fieldMap[layData[0].ID].Right; j++)

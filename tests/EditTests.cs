@@ -141,5 +141,23 @@ namespace DQ4_MAP.Tests {
             Assert.Equal(7, form.Lay(0).Read(3, 4));
             form.Close();
         }
+    
+        [Fact]
+        public void WorldEditsStayWhenTheMapStartsAwayFromTheOrigin() {
+            string path = Ui.Rom(1);
+            byte[] rom = System.IO.File.ReadAllBytes(path);
+            rom[Standard.GetAddress1(rom, Form1.REF1WORLDENTRY) + 2] = 1;  //map 0 starts one block from the left
+            System.IO.File.WriteAllBytes(path, rom);
+            Form1 form = Ui.Open(1, path);
+            form.Press("tsmViewWorldMap");
+            form.Press("tsmViewUp");
+            Assert.Equal(4, form.Lay(0).Left);
+            form.Mouse("picMapTip_MouseDown", MouseButtons.Left, 7 * 16, 0);
+            form.Mouse("picMap_MouseDown", MouseButtons.Left, 5 * 16 + 2, 16 + 2);
+            form.Press("tsmViewBG3");
+            form.Press("tsmViewWorldMap");
+            Assert.Equal(7, form.Lay(0).Read(5, 1));
+            form.Close();
+        }
     }
 }
