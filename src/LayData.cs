@@ -125,18 +125,17 @@ namespace DQ4_MAP
         }
         /// <summary>
         /// Reads little-endian 16-bit values in row-major order. An odd trailing byte or an
-        /// overflow of the array throws inside the catch, and the counter still moves on. This
-        /// overload always returns false.
+        /// overflow of the array throws inside the catch and is skipped, and both i and the
+        /// counter still move on. This overload always returns false.
         /// </summary>
         public bool Write(List<byte> val)
         {
             bool ret = false;
-            for (int i = 0, counter = 0; i < val.Count; ++counter)
+            for (int i = 0, counter = 0; i < val.Count; i += 2, ++counter)
             {
                 try
                 {
                     data[counter % width, counter / width] = (val[i] | (val[i + 1] << 8));
-                    i += 2;
                 }
                 catch { }
             }
@@ -144,9 +143,9 @@ namespace DQ4_MAP
         }
         public void MakeImage(Bitmap[] chipImage)
         {
-            // (width | height) == 0 is true only when both are zero; a layer with just one zero
-            // dimension makes new Bitmap throw.
-            if ((width | height) == 0)
+            // A layer with a zero width or height gets a 1x1 image, since new Bitmap throws on a
+            // zero dimension.
+            if (width == 0 || height == 0)
             {
                 imgBMP = new Bitmap(1, 1);
             }
@@ -175,7 +174,7 @@ namespace DQ4_MAP
         /// </summary>
         public unsafe void MakeImage()
         {
-            if ((width | height) == 0)
+            if (width == 0 || height == 0)
             {
                 return;
             }

@@ -103,6 +103,8 @@ namespace DQ4_MAP.Tests {
             int[,] lower = (int[,])form.Lay(1).GetData().Clone();
             form.Mouse("picMapTip_MouseDown", MouseButtons.Left, 9 * 16, 0);
             form.Mouse("picMap_MouseDown", MouseButtons.Left, 2, 2);
+            //an odd byte past the layer's cells is left out
+            using(FileStream file = File.Open(map, FileMode.Append)) file.Write(new byte[] { 1, 2, 3 }, 0, 3);
             form.Call("LoadMap", map);
             Assert.Equal(lower, form.Lay(1).GetData());
 
