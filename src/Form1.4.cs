@@ -689,10 +689,13 @@ namespace DQ4_MAP
 
 			if (romselect == 0) return;
 
+			// 読めないフロア番号は書かない
+			int floor = Standard.GetInputValue(this.textGrToFl.Text, 16);
+			if (floor < 0 || floor >= numFloor) return;
 			// 切り替え先記録
-			Standard.BitSave( Convert.ToInt16(this.textGrToFl.Text, 16), dqrom, ADDGRFIGURE + nowground * 2, 65535);
+			Standard.BitSave( floor, dqrom, ADDGRFIGURE + nowground * 2, 65535);
 			// 変数記録
-			grounder[nowground].floor = Convert.ToInt16(this.textGrToFl.Text, 16);
+			grounder[nowground].floor = floor;
 
 			this.groundOpen(nowground);
 		}

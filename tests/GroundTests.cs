@@ -68,6 +68,12 @@ namespace DQ4_MAP.Tests {
             Assert.Equal(2, BitConverter.ToUInt16(form.Bytes(), Form1.ADDGRFIGURE));
             Assert.Equal("0x002", form.Get<TextBox>("textGrToFl").Text);
             Assert.Equal(4, form.Lay(0).ID);
+            //text that is not a floor number writes nothing
+            foreach(string text in new[] { "zz", "10" }) {
+                form.Get<TextBox>("textGrToFl").Text = text;
+                form.Get<Button>("btChFloor").PerformClick();
+                Assert.Equal(2, BitConverter.ToUInt16(form.Bytes(), Form1.ADDGRFIGURE));
+            }
             form.Close();
         }
 
