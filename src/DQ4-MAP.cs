@@ -488,7 +488,9 @@ namespace DQ4_MAP
 
 			Size sz = picMapTip.Size;
 			imlast = new Bitmap( sz.Width, picMapTip.Size.Height);
+			Image oldImage = picMapTip.Image;
 			picMapTip.Image = imlast;
+			if(oldImage != null) oldImage.Dispose();
 			ig = Graphics.FromImage(picMapTip.Image);
 
 			for(shake = 0;shake < Math.Min( num ,512); shake++){

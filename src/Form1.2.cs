@@ -197,6 +197,7 @@ namespace DQ4_MAP
                 }
             }
             picTileBitMAp.UnlockBits(picTileBitMapdata);
+            picTileBitMAp.Dispose();
             layData[0].imgBMP.UnlockBits(mapdataBitMap);
         }
         private void changeSaveWorld()
