@@ -21,7 +21,7 @@ namespace DQ4_MAP
 				new string[] { "Entry" },"動き制御","動き制御"),-1,-1,-1,-1);
 			//相対速度の設定
 			sequence_Speed_Floor = new GroundObjectSequence(new ParamSequence(true, dqrom,
-				8, REF1_SPPED_FLOOR, REF1_SPPED_FLOOR_DATA, 1, new int[] { 0, 2, 4, 6 }, 
+				8, REF1_SPEED_FLOOR, REF1_SPEED_FLOOR_DATA, 1, new int[] { 0, 2, 4, 6 }, 
 				new int[] { 65535, 65535, 65535, 65535 },
 				new string[] { "上", "右", "下", "左" },"相対速度","相対速度"),-1,-1,-1,-1);
 			//見た目位置の設定
@@ -84,7 +84,7 @@ namespace DQ4_MAP
 			//戦闘情報の設定
 			sequence_Information_Battle = new GroundObjectSequence(
 				new ParamSequence(true, dqrom, 
-					4,REF1_INFOMATION_BATTLE,REF1_INFOMATION_BATTLE_DATA, 1, 
+					4,REF1_INFORMATION_BATTLE,REF1_INFORMATION_BATTLE_DATA, 1, 
 					new int[] { 0,1,2 }, new int[] { 255, 255,65535 },
 					new string[] { "エンカウント", "戦闘背景","フローミ"},"戦闘情報","戦闘情報"), -1, -1, -1, -1);
 			//パーティー処理の設定

@@ -44,7 +44,7 @@ namespace DQ4_MAP
 			this.sequence_Speed_Floor = new GroundObjectSequence(
 				new ParamSequence(
 					true,
-					dqrom, 8, REF1_SPPED_FLOOR, REF1_SPPED_FLOOR_DATA, 1,
+					dqrom, 8, REF1_SPEED_FLOOR, REF1_SPEED_FLOOR_DATA, 1,
 					new int[]{0, 2, 4, 6},
 					new int[]{65535, 65535, 65535, 65535},
 					new string[]{"上", "上", "上", "上"}, "相対速度", "相対速度"),
