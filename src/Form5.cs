@@ -31,7 +31,7 @@ namespace DQ4_MAP {
                 Label labelParam = new Label();
                 labelParam.Location = new Point(8, top + 3);
                 labelParam.Size = new Size(112, 20);
-                labelParam.Text = obj.flaze[i];
+                labelParam.Text = obj.name_Param[i];
                 textParam[i] = new TextBox();
                 textParam[i].Location = new Point(124, top);
                 textParam[i].Size = new Size(100, 20);

@@ -10,9 +10,9 @@ namespace DQ4_MAP
         private String showName;
         private int realValue;
         private int kind;
-        public numberingdata(String str1, int realValue, int kind)
+        public numberingdata(String showName, int realValue, int kind)
         {
-            this.showName = str1;
+            this.showName = showName;
             this.realValue = realValue;
             this.kind = kind;
         }
