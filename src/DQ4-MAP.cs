@@ -10,7 +10,7 @@ namespace DQ4_MAP
 	public partial class Form1 : System.Windows.Forms.Form
 	{
 //**** begin DQ44 ----------------Form
-		public static int Type_Game = 1;//0-5のうち、DQがDQ５，４，３，２，１を指定
+		public static int Type_Game = 1;//TypeGameの値(0:DQ4、1:DQ6、2:DQ3)
 
 		public static int[] threestart = new int[5]; //三重消点の開始アドレス
 		public static int[] threeend = new int[5]; //三重消点の終了アドレス
@@ -52,7 +52,7 @@ namespace DQ4_MAP
 			//オブジェクト一覧の変更
 			objectNumbering = new List<numberingdata>();
 			comObj.Items.Clear(); //comboBox操作
-			if (Type_Game == 0 || Type_Game == 1) {
+			if ((TypeGame)Type_Game != TypeGame.DQ3) {
 				for (int j = 0; j < seq_seq_Obj[selected].Length; j++) {
 					int num = 0, loc = 0;
 					comObj.Items.Add (seq_seq_Obj [selected] [j].Name_Show ()); //comboBox操作
@@ -105,9 +105,8 @@ namespace DQ4_MAP
 			bool flg = false;
 			for (; !flg && idx >= 0; addr += oplength[op])
 			{
-				byte opkind = dqrom[addr];
-				op = opkind;
-				switch (opkind)
+				op = dqrom[addr];
+				switch (op)
 				{
 
 				case 0x22:
@@ -202,12 +201,12 @@ namespace DQ4_MAP
 						grounder[gr].npc1.Add(cell);
 						continue;
 					case 0x758DE:
-						bool found2 = false;
+						found = false;
 						cell = Standard.BitLoad(dqrom, addr - 2,0xffff);
 						for (int i = 0; i < grounder[gr].npc2.Count; i++)
 							if (grounder[gr].npc2[i] == cell)
-								found2 = true;
-						if (found2)
+								found = true;
+						if (found)
 							continue;
 						if (cell >= numNPC2)
 							continue;
@@ -274,7 +273,7 @@ namespace DQ4_MAP
 				default:
 					break;
 				}
-				if (opdanger[opkind] == 1)
+				if (opdanger[op] == 1)
 				{
 					flg = true;
 					datm = addr;
@@ -319,7 +318,7 @@ namespace DQ4_MAP
 			int offkind = objectNumbering[listGrObj.SelectedIndex].Kind;
 			change_Object = new ChangeObject(seq_seq_Obj[comboBox1.SelectedIndex][offkind], dqrom, addr);// ダイアログクラスのメモリ確保
 
-			if ( Type_Game != 0 )
+			if ( (TypeGame)Type_Game != TypeGame.DQ4 )
 				change_Object.Flag_Picture = false;
 
 			//キャラモード ダイヤログのドロップダウンを合わせる
@@ -330,8 +329,6 @@ namespace DQ4_MAP
 			Form5 changeobj = new Form5();//ダイヤログ画面
 			if (changeobj.ShowDialog() ==  DialogResult.OK)
 			{
-				int lengthob = change_Object.Length;//オブジェクトのサイズ取得
-
 				seq_seq_Obj[comboBox1.SelectedIndex][offkind].SetAllParam(change_Object.GetAllParam(), dqrom, addr);
 
 				objectNumbering[listGrObj.SelectedIndex] = new numberingdata( seq_seq_Obj[comboBox1.SelectedIndex][offkind].Name_Show( ) + string.Format( "{0, 0:X3} (X: {1, 0:X3}, Y: {2, 0:X3})",
@@ -376,40 +373,40 @@ namespace DQ4_MAP
 
 
 		void makeCharaGraphic(int id){
-			int k, itest;
-			int start,length;
+			int k, color;
+			int start,gazouID;
 
 			charabitmap = new System.Drawing.Bitmap(16,24);
 
 			// パレットをいったん必要分だけ作る
 			int[][,] bufpal = new int[8][,];
 			int stpal = addColor + 0x10;
-			int cred;
+			int tileAdd;
 			for(k = 0 ; k < 8; k++){
 				int addrx = addPal + (BitConverter.ToInt16(dqrom,stpal)<<0x5);
 				bufpal[k] = new int[16,4];
 				for(int i = 0; i < 16; i++){
-					itest = BitConverter.ToUInt16(dqrom,addrx);
-					bufpal[k][i,0] = ((itest&0x01F)<<0x3);
-					bufpal[k][i,1] = ((itest&0x3E0)>>0x2);
-					bufpal[k][i,2] = ((itest&0x7C00)>>0x7);
+					color = BitConverter.ToUInt16(dqrom,addrx);
+					bufpal[k][i,0] = ((color&0x01F)<<0x3);
+					bufpal[k][i,1] = ((color&0x3E0)>>0x2);
+					bufpal[k][i,2] = ((color&0x7C00)>>0x7);
 					addrx+=0x2;
 				}
 				stpal += 2;
 			}
 			start = addcgraentry+id*100;
-			length = Standard.BitLoad(dqrom,start,0xffff);
-			stpal = addImg1 + gazouban1[length].Gstart*2;
+			gazouID = Standard.BitLoad(dqrom,start,0xffff);
+			int imgAdd = addImg1 + gazouban1[gazouID].Gstart*2;
 			start += 52;
 
-			int[] length2 = new int[6];
-			int[] itemporary = new int[6];
+			int[] chipEntry = new int[6];
+			int[] tileNum = new int[6];
 			for(k = 0 ; k < 6 ; k++){
-				length2[k] = Standard.BitLoad(dqrom,start,0xffff);
-				itemporary[k]=BitConverter.ToUInt16(dqrom,stpal+(length2[k]&0x3FF)*2); //画像ロード
-				cred = (itemporary[k] << 0x5) + addGRA1; //画像アドレス計算
+				chipEntry[k] = Standard.BitLoad(dqrom,start,0xffff);
+				tileNum[k]=BitConverter.ToUInt16(dqrom,imgAdd+(chipEntry[k]&0x3FF)*2); //画像ロード
+				tileAdd = (tileNum[k] << 0x5) + addGRA1; //画像アドレス計算
 				byte[] gtemp = new byte[0x20];
-				Array.Copy(dqrom, cred, gtemp, 0, 0x20);
+				Array.Copy(dqrom, tileAdd, gtemp, 0, 0x20);
 				int[,] gtempimage = new int[8, 8];
 				Standard.MakeImageData8(gtemp, gtempimage, false);
 				Standard.MakeBMP8(charabitmap, k / 3 , k % 3, gtempimage, bufpal[Standard.BitLoad(dqrom,start,0x1C00)], Standard.BitLoad(dqrom,start,0xC000));
@@ -423,11 +420,11 @@ namespace DQ4_MAP
 			if(comob.ShowDialog() == DialogResult.OK)
 			{
 				if(comob.GetMission()==0){
-					int ad1 = comob.GetObjectKind(), ad2 = comob.GetObjectID(), diff = comob.GetDistFloor();
-					GroundObjectSequence seq = seq_seq_Obj[comboBox1.SelectedIndex][ad1];
-					int[] param = seq.GetAllParam(dqrom, ad2);
-					seq.DelRecordFromFloor(dqrom, nowground, ad2);
-					seq.SetAllParam(param, dqrom, seq.AddRecordToFloor(dqrom, diff));
+					int kind = comob.GetObjectKind(), id = comob.GetObjectID(), dist = comob.GetDistFloor();
+					GroundObjectSequence seq = seq_seq_Obj[comboBox1.SelectedIndex][kind];
+					int[] param = seq.GetAllParam(dqrom, id);
+					seq.DelRecordFromFloor(dqrom, nowground, id);
+					seq.SetAllParam(param, dqrom, seq.AddRecordToFloor(dqrom, dist));
 				}else{
 					int ad1 = comob.GetStartAddress();
 					int ad2 = comob.GetInsertFloor();
@@ -481,27 +478,24 @@ namespace DQ4_MAP
 
 
 		private void ShowMapChip(int[,] mpdata,Bitmap[] bmps,int num){
-			int shake;
-
 			Bitmap imlast;
 			Graphics ig;
 
-			Size sz = picMapTip.Size;
-			imlast = new Bitmap( sz.Width, picMapTip.Size.Height);
+			imlast = new Bitmap( picMapTip.Width, picMapTip.Height);
 			Image oldImage = picMapTip.Image;
 			picMapTip.Image = imlast;
 			if(oldImage != null) oldImage.Dispose();
 			ig = Graphics.FromImage(picMapTip.Image);
 
-			for(shake = 0;shake < Math.Min( num ,512); shake++){
-				ig.DrawImage(bmps[shake],(shake&0xF)*16,(shake&0x1F0),16,16);
+			for(int i = 0;i < Math.Min( num ,512); i++){
+				ig.DrawImage(bmps[i],(i&0xF)*16,(i&0x1F0),16,16);
 			}
 			picMapTip.Refresh();
 			ig.Dispose();
 		}
 
 		private void GetMapParts(SquareData square, bool isBG3, bool isSupport){
-			int ad, num;
+			int ad;
 			int[,] data;
 			//パーツ情報読み込み
 			if(isBG3){
@@ -519,7 +513,6 @@ namespace DQ4_MAP
 			else
 				nowgazouban1 = mp.GetGstart();
 
-			num = mp.GetNum();
 			if(isBG3){
 				mp2data = new int[mp.GetNum(),4];
 				data = mp2data;
@@ -664,13 +657,13 @@ namespace DQ4_MAP
 
 			k = 0;
 			l = 0;
-			byte saTest;
+			byte flags;
 			int flagind=0;
 			int compind=0;
 			int destind = 0x3BE;
-			bool[] Bit64=new bool[8];
-			byte[] bitind = new byte[1024];
-			int temp;
+			bool[] bits=new bool[8];
+			byte[] work = new byte[1024];
+			int bestlen;
 			byte[] destdata = new byte[1024];
 			List<byte> CompData = new List<byte>();
 			CompData.Add(0);
@@ -678,59 +671,59 @@ namespace DQ4_MAP
 			while(l < sumpos){
 				if(k==8){
 					//圧縮ブロック作成
-					saTest = 0;
+					flags = 0;
 					for(int i=7;i>=0;i--){
-						saTest*=2;
-						saTest+=(byte) (Bit64[i]?1:0);
+						flags*=2;
+						flags+=(byte) (bits[i]?1:0);
 					}
-					CompData[flagind]=saTest;
+					CompData[flagind]=flags;
 					flagind = CompData.Count;
 					CompData.Add(0);
-					Bit64 = new bool[8];
+					bits = new bool[8];
 					k=0;
 				}
-				temp = 0;
-				Array.Copy(destdata, bitind, 1024);
+				bestlen = 0;
+				Array.Copy(destdata, work, 1024);
 				for(int i=0;i<1024;i++){
-					int temptemp=0;
+					int len=0;
 					bool overlap;
 					//置き換え
 					if(i<destind&&i+66>=destind||
 					   i<destind+1024&&i+66>=destind+1024){
-						Array.Copy(destdata, bitind, 1024);
+						Array.Copy(destdata, work, 1024);
 						overlap = true;
 					}else{
 						if(i==destind)
-							Array.Copy(destdata, bitind, 1024);
+							Array.Copy(destdata, work, 1024);
 						overlap = false;
 					}
 					for(int j=0;j<66;j++){
 						//一致していない
-						if(l+j>=sumpos||cdata[l+j]!=bitind[(i+j)&0x3ff])
+						if(l+j>=sumpos||cdata[l+j]!=work[(i+j)&0x3ff])
 							break;
 						if(overlap)
-							bitind[(destind+j)&1023]=bitind[(i+j)&1023];
+							work[(destind+j)&1023]=work[(i+j)&1023];
 
-						temptemp++;
+						len++;
 					}
-					if(temptemp>temp){
-						temp = temptemp;
+					if(len>bestlen){
+						bestlen = len;
 						compind = i;
 					}
 				}
-				if(sumpos-l<temp)
-					temp = sumpos - l;
-				if(temp<3){
-					Bit64[k]=true;
+				if(sumpos-l<bestlen)
+					bestlen = sumpos - l;
+				if(bestlen<3){
+					bits[k]=true;
 					destdata[destind] = cdata[l];
 					CompData.Add(cdata[l]);
 					l++;
 					destind = (destind+1) & 0x3ff;
 					}else{
-					Bit64[k]=false;
+					bits[k]=false;
 					CompData.Add((byte)(compind&0xff));
-					CompData.Add((byte)(((compind&0x300)>>2)+temp - 3));
-					for(int i=0;i<temp;i++){
+					CompData.Add((byte)(((compind&0x300)>>2)+bestlen - 3));
+					for(int i=0;i<bestlen;i++){
 						l++;
 						destdata[destind]=destdata[compind];
 						destind = (destind+1) & 0x3ff;
@@ -739,12 +732,12 @@ namespace DQ4_MAP
 				}
 				k++;
 			}
-			saTest = 0;
+			flags = 0;
 			for(int i=7;i>=0;i--){
-				saTest*=2;
-				saTest+=(byte) (Bit64[i]?1:0);
+				flags*=2;
+				flags+=(byte) (bits[i]?1:0);
 			}
-			CompData[flagind]=saTest;
+			CompData[flagind]=flags;
 			cptlength = CompData.Count;
 			return CompData;
 		}
