@@ -28,7 +28,7 @@ namespace DQ4_MAP
                     {
                         // Two bytes form a little-endian 16-bit block index, which is why i steps
                         // by 2.
-                        int o = (mapTemp[i] | (int)(mapTemp[i + 1] << 8));
+                        int o = (mapTemp[i] | (mapTemp[i + 1] << 8));
                         o = o + fieldMap[id].partsOffset;
                         for (int q = 0; q < 4; q++)
                         {
@@ -56,14 +56,9 @@ namespace DQ4_MAP
                     }
                 }
             }
-            int a = 0;
-            if (Type_Game < 2)
-                a = 289;
-            else
-                a = 7;
             // The palette is chosen before GetMapParts so that the parts use the colours for this
             // game version.
-            GetColor(a);
+            GetColor((TypeGame)Type_Game != TypeGame.DQ3 ? 289 : 7);
             fieldMap[id].Parts = Standard.BitLoad(dqrom, addWorldPattern + fieldMap[id].pattern * 4, 1023);
             GetMapParts(fieldMap[id], false, false);
             // The old images are dropped before makePicWorld and AllView redraw them.
@@ -139,11 +134,11 @@ namespace DQ4_MAP
             //bit属性に出る事が出来るようにする。タイル配列も.
             System.Drawing.Imaging.BitmapData mapdataBitMap = layData[0].imgBMP.LockBits(new System.Drawing.Rectangle(0, 0, layData[0].imgBMP.Width, layData[0].imgBMP.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             // The tile sheet is locked on a copy, so picMapTip's shown image is never locked.
-            System.Drawing.Bitmap picTileBitMAp = new System.Drawing.Bitmap(picMapTip.Image);
-            System.Drawing.Imaging.BitmapData picTileBitMapdata = picTileBitMAp.LockBits(new System.Drawing.Rectangle(0, 0, 256, 512), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            System.Drawing.Bitmap picTileBitMap = new System.Drawing.Bitmap(picMapTip.Image);
+            System.Drawing.Imaging.BitmapData picTileBitMapdata = picTileBitMap.LockBits(new System.Drawing.Rectangle(0, 0, 256, 512), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
-            byte* mapdataPtr = (byte*)(void*)mapdataBitMap.Scan0;
-            byte* picTdataPtr = (byte*)(void*)picTileBitMapdata.Scan0;
+            byte* mapdataPtr = (byte*)mapdataBitMap.Scan0;
+            byte* picTdataPtr = (byte*)picTileBitMapdata.Scan0;
             byte* picTPtr, mapTPtr, mapTPtrtemp, picTPtrtemp;
             byte*[] picTYReferenceptr = new byte*[256];      //タイルのイメージの行スタート位置を知るポインタ配列
 
@@ -196,8 +191,8 @@ namespace DQ4_MAP
                     mapdataPtrtemp += 48;     //横についてもアドレスが飛ぶ計算式がある。
                 }
             }
-            picTileBitMAp.UnlockBits(picTileBitMapdata);
-            picTileBitMAp.Dispose();
+            picTileBitMap.UnlockBits(picTileBitMapdata);
+            picTileBitMap.Dispose();
             layData[0].imgBMP.UnlockBits(mapdataBitMap);
         }
         private void changeSaveWorld()

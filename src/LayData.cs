@@ -180,7 +180,7 @@ namespace DQ4_MAP
             }
             imgBMP = new Bitmap(width << scale, height << scale);
             BitmapData bmpData = imgBMP.LockBits(new Rectangle(0, 0, imgBMP.Width, imgBMP.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-            byte* ptr = (byte*)(void*)bmpData.Scan0;
+            byte* ptr = (byte*)bmpData.Scan0;
             int counter;
             for (int y = 0; y < height; ++y)
             {

@@ -400,7 +400,7 @@ namespace DQ4_MAP
 			int py = starty;
 			int pos;
 			BitmapData data = bmp.LockBits(new Rectangle(dir_x * 8, dir_y * 8, 8, 8), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-			byte* ptr = (byte*)(void*)data.Scan0;
+			byte* ptr = (byte*)data.Scan0;
 			for (int y = 0; y < 8; y++) {
 				for (int x = 0; x < 8; x++) {
 					pos = px * 3 + data.Stride * py;
