@@ -468,13 +468,9 @@ namespace DQ4_MAP {
 		}
 
 		public bool CheckInArea(int x, int y) {
-			bool b = true;
 			// The right and bottom edges are exclusive, so a zero width or height makes every
 			// point fall outside the area.
-			if (left > x || Right <= x || top > y || Bottom <= y) {
-				b = false;
-			}
-			return b;
+			return !(left > x || Right <= x || top > y || Bottom <= y);
 		}
 
 		/// <summary>
@@ -535,19 +531,18 @@ namespace DQ4_MAP {
 
 		// マップを貼り付け
 		public bool PasteData(LayData laydata, int left, int top, int right, int bottom, int chip, int type, int maximum) {
-			bool b = false;
 			// A tile set or layer mismatch only asks the user. Answering No returns false with
 			// nothing written, and answering Yes on both goes ahead with the paste.
 			if (this.chip != chip) {
 				if (MessageBox.Show("コピーされたマップチップ番号が違います。\n貼り付けを続行してよろしいですか？", "警告", MessageBoxButtons.YesNo, MessageBoxIcon.Warning)
 					!= DialogResult.Yes) {
-					return b;
+					return false;
 				}
 			}
 			if (this.type != type) {
 				if (MessageBox.Show("コピーされたマップの層が違います。\n貼り付けを続行してよろしいですか？", "警告", MessageBoxButtons.YesNo, MessageBoxIcon.Warning)
 					!= DialogResult.Yes) {
-					return b;
+					return false;
 				}
 			}
 			for (int i = 0; i < width; i++) {
@@ -562,8 +557,7 @@ namespace DQ4_MAP {
 					}
 				}
 			}
-			b = true;
-			return b;
+			return true;
 		}
 	}
 

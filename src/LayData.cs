@@ -63,16 +63,7 @@ namespace DQ4_MAP
         /// </summary>
         public int Read(int x, int y)
         {
-            int ret = 0;
-            if (inArea(x, y))
-            {
-                ret = data[x - left, y - top];
-            }
-            else
-            {
-                ret = 0;
-            }
-            return ret;
+            return inArea(x, y) ? data[x - left, y - top] : 0;
         }
         public int[,] GetData()
         {

@@ -213,21 +213,21 @@ namespace DQ4_MAP
 		}
 
 		// 圧縮処理
-		public static List<byte> Compact<Type> (Type id) where Type : SquareData
+		public static List<byte> Compact<T> (T square) where T : SquareData
 		{
 			// 未変更だとNull
-			if (id.changedata == null) return null;
+			if (square.changedata == null) return null;
 			// 戻すバイト数
-			int lengthfirstmap = id.Width * id.Height * 2;
+			int lengthfirstmap = square.Width * square.Height * 2;
 			byte[] lb = new byte[lengthfirstmap];
 			// LDなどによる圧縮
 			int x = 0;
 			int i, j;
 			// 先に戻すバイトに変換（jとkを逆にしないとエラー出る）
-			for (j = 0; j < id.Height; j++) {
-				for (i = 0; i < id.Width; i++) {
-					lb[x++] = (byte)(id.changedata[i, j] & 0xFF);
-					lb[x++] = (byte)(id.changedata[i, j] >> 8 & 0xFF);
+			for (j = 0; j < square.Height; j++) {
+				for (i = 0; i < square.Width; i++) {
+					lb[x++] = (byte)(square.changedata[i, j] & 0xFF);
+					lb[x++] = (byte)(square.changedata[i, j] >> 8 & 0xFF);
 				}
 			}
 			int counterg = 0;
@@ -319,7 +319,7 @@ namespace DQ4_MAP
 				outputg += bitdat[i];
 			}
 			outdat[dataposition] = outputg;
-			id.cptlength = outdat.Count;
+			square.cptlength = outdat.Count;
 			return outdat;
 		}
 
@@ -336,9 +336,7 @@ namespace DQ4_MAP
 				}
 				else
 				{
-					List<byte> defy = DeCompact(rom, square.GetAdd(), square.Width, square.Height);
-					layd.Write(defy);
-					defy = null;
+					layd.Write(DeCompact(rom, square.GetAdd(), square.Width, square.Height));
 				}
 			}
 			square.SetChange(false);

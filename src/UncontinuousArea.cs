@@ -37,8 +37,7 @@ namespace DQ4_MAP
         /// </summary>
         public void Add(int start, int length)
         {
-            ByteArea a = new ByteArea(start, length);
-            list_Area.Add(a);
+            list_Area.Add(new ByteArea(start, length));
             Sort();
             FusionAll();
         }
@@ -49,14 +48,12 @@ namespace DQ4_MAP
         public void Insert(int start, int length, int i)
         {
             if (i >= list_Area.Count) return;
-            ByteArea a = new ByteArea(start, length);
-            list_Area.Insert(i, a);
+            list_Area.Insert(i, new ByteArea(start, length));
         }
         public void ChangeAt(int start, int length, int i)
         {
             if (i >= list_Area.Count) return;
-            ByteArea a = new ByteArea(start, length);
-            list_Area[i] = a;
+            list_Area[i] = new ByteArea(start, length);
         }
         public void Sort()
         {
