@@ -288,7 +288,6 @@ namespace DQ4_MAP
 					// reference_indexを更新する
 					if (eachother_Index >= 0)
 					{
-						mem = this.Add_Data;
 						int refindex = 0;
 						for(i=0; i<total; i++)
 						{
@@ -309,14 +308,11 @@ namespace DQ4_MAP
 			if (Type() > 0)
 			{
 				int mem = this.Add_Index() + 1;
-				int ret = 0; 
 				int i = 0;
 				int refindex = 0;
 				switch (this.Type())
 				{
 					case 1:		// 一般フォーマット
-						// 最後のレコードのインデックスを決める
-						for (i=0; i<=floor; i++) ret = ret + rom[mem + i];
 						Standard.BitSave(rom[mem + floor] - 1, rom, mem + floor, 0xFF);
 						DelBytes(rom, index);
 						break;
@@ -325,7 +321,6 @@ namespace DQ4_MAP
 						while (BitConverter.ToUInt16(rom, mem) != floor && BitConverter.ToUInt16(rom, mem) != 0xFFFF) mem = mem + 4;
 						if (BitConverter.ToUInt16(rom, mem) != 0xFFFF) {
 							DelBytes(rom, index);
-							ret = BitConverter.ToUInt16(rom, mem + 2);
 							// フロア情報を更新する
 							while(BitConverter.ToUInt16(rom, mem) != 0xFFFF)
 							{
@@ -338,8 +333,6 @@ namespace DQ4_MAP
 				// reference_indexを更新する
 				if (eachother_Index >= 0)
 				{
-					mem = this.Add_Data;
-					refindex = 0;
 					for(i=0; i<total; i++)
 					{
 						 refindex = GetParam(rom, i, eachother_Index);
