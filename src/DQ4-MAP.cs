@@ -528,15 +528,13 @@ namespace DQ4_MAP
 			}
 			//画像番号情報読み込み
 			GazouBangou gazouban = isBG3?gazouban2[nowgazouban2]:gazouban1[nowgazouban1];
-			int[] gpt = new int[gazouban.GetNum()];
 
 			imgdata = new int[gazouban.GetNum()][,];
 			ad = (isBG3?addImg2:addImg1) + gazouban.Gstart*2;
-			for(int i=0;i<gpt.Length;i++){
-				gpt[i] = Standard.BitLoad(dqrom,ad,0xffff);
-				int tfr1 = (gpt[i]<<(isBG3?0x4:0x5)) + (isBG3?addGRA2:addGRA1);
+			for(int i=0;i<imgdata.Length;i++){
+				int tileAdd = (Standard.BitLoad(dqrom,ad,0xffff)<<(isBG3?0x4:0x5)) + (isBG3?addGRA2:addGRA1);
 				byte[] gtemp = new byte[isBG3?0x10:0x20];
-				Array.Copy(dqrom, tfr1, gtemp, 0, gtemp.Length);
+				Array.Copy(dqrom, tileAdd, gtemp, 0, gtemp.Length);
 				imgdata[i] = new int[8, 8];
 				Standard.MakeImageData8(gtemp, imgdata[i],isBG3);
 				ad+=2;

@@ -121,7 +121,6 @@ namespace DQ4_MAP
         /// </summary>
         public bool Write(List<byte> val)
         {
-            bool ret = false;
             for (int i = 0, counter = 0; i < val.Count; i += 2, ++counter)
             {
                 try
@@ -130,7 +129,7 @@ namespace DQ4_MAP
                 }
                 catch { }
             }
-            return ret;
+            return false;
         }
         public void MakeImage(Bitmap[] chipImage)
         {

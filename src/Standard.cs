@@ -73,7 +73,6 @@ namespace DQ4_MAP
 		        if (len >= 2) outnum += (bytes[ind + 1] << 8 & flt) >> shfnum;
 		        if (len >= 3) outnum += (bytes[ind + 2] << 16 & flt) >> shfnum;
 		    }
-		    else { outnum = 0; }
 		    return outnum;
 		}
 
@@ -99,9 +98,8 @@ namespace DQ4_MAP
 		/// </summary>
 		public static int GetAddress3(byte[] rom, int pos)
 		{
-			int ret = 0;
 			int pos_h = GetAddress1(rom, pos);
-			ret = BitConverter.ToUInt16(rom, pos_h + 1);
+			int ret = BitConverter.ToUInt16(rom, pos_h + 1);
 			ret += (rom[pos_h] << 16);
 			if (ret >= HIROMSTART) ret -= HIROMSTART;
 			return ret;
@@ -208,8 +206,7 @@ namespace DQ4_MAP
 					da >>= 1;
 				}
 			}
-			pos -= start;
-			return pos;
+			return pos - start;
 		}
 
 		// 圧縮処理
