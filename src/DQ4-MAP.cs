@@ -399,12 +399,10 @@ namespace DQ4_MAP
 			int imgAdd = addImg1 + gazouban1[gazouID].Gstart*2;
 			start += 52;
 
-			int[] chipEntry = new int[6];
-			int[] tileNum = new int[6];
 			for(k = 0 ; k < 6 ; k++){
-				chipEntry[k] = Standard.BitLoad(dqrom,start,0xffff);
-				tileNum[k]=BitConverter.ToUInt16(dqrom,imgAdd+(chipEntry[k]&0x3FF)*2); //画像ロード
-				tileAdd = (tileNum[k] << 0x5) + addGRA1; //画像アドレス計算
+				int chipEntry = Standard.BitLoad(dqrom,start,0xffff);
+				int tileNum = BitConverter.ToUInt16(dqrom,imgAdd+(chipEntry&0x3FF)*2); //画像ロード
+				tileAdd = (tileNum << 0x5) + addGRA1; //画像アドレス計算
 				byte[] gtemp = new byte[0x20];
 				Array.Copy(dqrom, tileAdd, gtemp, 0, 0x20);
 				int[,] gtempimage = new int[8, 8];
